@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
+using MauiApp5.Shared.Services;
 using System.Text.RegularExpressions;
 
 namespace MauiApp5.Shared.Layout;

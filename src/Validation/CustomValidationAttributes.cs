@@ -19,7 +19,7 @@ namespace MauiApp5.Shared.Validation
         protected override ValidationResult? IsValid(object? value, ValidationContext context)
         {
             if (value is not string phone || string.IsNullOrWhiteSpace(phone))
-                return new ValidationResult(ErrorMessage ?? "Phone number is required");
+                return new ValidationResult(ErrorMessage ?? "Phone number is required", new[] { context.MemberName! });
 
             var trimmed = phone.Trim();
 
@@ -31,7 +31,7 @@ namespace MauiApp5.Shared.Validation
             if (E164Pattern.IsMatch(trimmed.Replace(" ", "")))
                 return ValidationResult.Success;
 
-            return new ValidationResult(ErrorMessage ?? "Enter a valid phone number");
+            return new ValidationResult(ErrorMessage ?? "Enter a valid phone number", new[] { context.MemberName! });
         }
     }
 
@@ -40,7 +40,7 @@ namespace MauiApp5.Shared.Validation
         protected override ValidationResult? IsValid(object? value, ValidationContext context)
         {
             if (value is not string code || string.IsNullOrWhiteSpace(code))
-                return new ValidationResult(ErrorMessage ?? "Postal code is required");
+                return new ValidationResult(ErrorMessage ?? "Postal code is required", new[] { context.MemberName! });
 
             code = code.Trim();
             // Reads a CountryCode property from the validated object by reflection; a missing
@@ -52,11 +52,11 @@ namespace MauiApp5.Shared.Validation
                 !country.Equals("CH", StringComparison.OrdinalIgnoreCase))
             {
                 if (!Regex.IsMatch(code, @"^[A-Za-z0-9\- ]{2,10}$"))
-                    return new ValidationResult(ErrorMessage ?? "Enter a valid postal code");
+                    return new ValidationResult(ErrorMessage ?? "Enter a valid postal code", new[] { context.MemberName! });
             }
             else if (!Regex.IsMatch(code, @"^[1-9]\d{3}$"))
             {
-                return new ValidationResult(ErrorMessage ?? "Swiss postal codes are 4 digits, e.g. 8001");
+                return new ValidationResult(ErrorMessage ?? "Swiss postal codes are 4 digits, e.g. 8001", new[] { context.MemberName! });
             }
 
             return ValidationResult.Success;

@@ -26,7 +26,7 @@ namespace MauiApp5.Shared.DTOs.Payment
         [Required]
         public string ProjectType { get; set; } = "new";
 
-        /// <summary>"CardStripe" | "Rechnung" | "Qr" | "Twint"</summary>
+        /// <summary>"CardStripe" | "Twint" | "InvoiceBankTransfer"</summary>
         [Required]
         public string Method { get; set; } = "CardStripe";
 
