@@ -40,13 +40,9 @@ namespace MauiApp5.Shared.Services
         }
 
         /// <summary>
-        /// A key missing in the current language falls back to English, then to the key itself.
+        /// A key missing in the current language gives the key itself.
         /// </summary>
-        public string Get(string key)
-        {
-            if (Strings.TryGetValue(CurrentLanguage, out var strings) && strings.TryGetValue(key, out var text))
-                return text;
-            return Strings["en"].TryGetValue(key, out var english) ? english : key;
-        }
+        public string Get(string key) =>
+            Strings.TryGetValue(CurrentLanguage, out var strings) && strings.TryGetValue(key, out var text) ? text : key;
     }
 }
