@@ -1,5 +1,5 @@
-// Functions that the pages call through JS interop. Blazor does not run <script> blocks that
-// components write as markup, so index.html loads this file before Blazor starts.
+// applyTranslations, which the pages call through JS interop, and handleSearch, which NavMenu's
+// search button calls. index.html loads this file before Blazor starts.
 (function () {
     'use strict';
 
@@ -259,12 +259,11 @@
         });
     };
 
-    window.scrollToElement = function (elementId) {
-        const element = document.getElementById(elementId);
-        if (element) {
-            element.scrollIntoView({ behavior: 'smooth', block: 'start', inline: 'nearest' });
-            return true;
+    // The search button opens the highlighted result, as Enter does in the search field.
+    window.handleSearch = function () {
+        const field = document.querySelector('.search-field');
+        if (field) {
+            field.dispatchEvent(new KeyboardEvent('keydown', { key: 'Enter', bubbles: true }));
         }
-        return false;
     };
 })();
