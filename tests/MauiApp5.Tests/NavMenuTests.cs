@@ -1,4 +1,5 @@
 using MauiApp5.Shared.Layout;
+using MauiApp5.Shared.Pages;
 using MauiApp5.Shared.Services;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.DependencyInjection;
@@ -75,5 +76,16 @@ public class NavMenuTests : PageTest
         Assert.Equal("2 Ergebnisse", cut.Find(".result-count").TextContent);
         cut.Find("#searchInput").Input("xyz");
         Assert.StartsWith("Keine Ergebnisse für", cut.Find(".dropdown-empty p").TextContent);
+    }
+
+    [Fact]
+    public void Home_holds_the_sections_and_scrolls_to_the_one_in_the_query()
+    {
+        Nav.NavigateTo("/?scrollTo=form-card");
+
+        var cut = Render<Home>();
+
+        Assert.Equal(new[] { "hero", "header", "form-card" }, cut.FindAll("section").Select(s => s.Id));
+        Assert.Equal("form-card", JSInterop.VerifyInvoke("scrollToElement").Arguments[0]);
     }
 }

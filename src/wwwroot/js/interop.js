@@ -21,6 +21,10 @@
         'nav.contact': 'Kontakt',
         'nav.payment': 'Zahlung',
 
+        // Home
+        'home.services.ai': 'Künstliche Intelligenz',
+        'home.contact.title': 'Kontakt aufnehmen',
+
         // Payment
         'payment.title': 'Schweizer Qualität, faire Preise',
         'payment.subtitle': 'Wählen Sie die gewünschte Zahlungsart',
