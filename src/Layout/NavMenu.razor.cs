@@ -93,6 +93,7 @@ public class NavMenu : ComponentBase, IDisposable
     private List<(string Section, string Text, string Id)> filteredResults = new();
     private bool isSearchFocused = false;
     private bool showDropdown = false;
+    private CancellationTokenSource blurDelay = new();
     /// <summary>
     /// Index of the highlighted result. It is reset to 0 on every new search and on clear, so it
     /// starts inside the current list.
@@ -365,6 +366,7 @@ public class NavMenu : ComponentBase, IDisposable
 
     private void OnSearchFocus()
     {
+        blurDelay.Cancel();
         isSearchFocused = true;
         // Refocusing reopens the dropdown only when an earlier search left results.
         if (!string.IsNullOrWhiteSpace(searchTerm) && filteredResults.Any())
@@ -375,13 +377,14 @@ public class NavMenu : ComponentBase, IDisposable
 
     private void OnSearchBlur()
     {
-        // Small delay to allow dropdown item click to register
-        _ = Task.Delay(250).ContinueWith(_ =>
+        // Small delay to allow dropdown item click to register; refocusing the field cancels it.
+        blurDelay = new CancellationTokenSource();
+        _ = Task.Delay(250, blurDelay.Token).ContinueWith(_ => InvokeAsync(() =>
         {
             isSearchFocused = false;
             showDropdown = false;
-            InvokeAsync(StateHasChanged);
-        });
+            StateHasChanged();
+        }), TaskContinuationOptions.OnlyOnRanToCompletion);
     }
 
     private void PerformSearch()

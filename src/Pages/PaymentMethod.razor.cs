@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.Web;
 using System.Web;
+using System.Globalization;
 using MauiApp5.Shared.DTOs.Payment;
 
 namespace MauiApp5.Shared.Pages;
@@ -59,9 +60,9 @@ public class PaymentMethod : ComponentBase
     private void OnAmountInput(ChangeEventArgs e)
     {
         // Empty, unparsable, zero and negative input all become null rather than 0, so IsValid
-        // rejects them. For example, "12.50" gives 12.50 and "-3" gives null. TryParse uses the
-        // current culture, so the decimal separator it accepts depends on that culture.
-        AmountChf = decimal.TryParse(e.Value?.ToString(), out var v) && v > 0 ? v : null;
+        // rejects them. For example, "12.50" gives 12.50 and "-3" gives null. A number input sends
+        // a dot as decimal separator in every culture, so the invariant culture parses it.
+        AmountChf = decimal.TryParse(e.Value?.ToString(), NumberStyles.Number, CultureInfo.InvariantCulture, out var v) && v > 0 ? v : null;
     }
 
     private void GoBack()
@@ -273,10 +274,10 @@ public class PaymentMethod : ComponentBase
             builder.AddAttribute(65, "step", "0.01");
             builder.AddAttribute(66, "data-i18n-placeholder", "pm.amount.project.placeholder");
             builder.AddAttribute(67, "placeholder", "e.g. 10000.00");
-            // Passing the nullable decimal lets a null value clear the input. OnAmountInput writes
-            // back only a positive value or null, so text that does not parse empties the field on
-            // the next render.
-            builder.AddAttribute(68, "value", AmountChf);
+            // Passing the nullable amount, written with a dot, lets a null value clear the input.
+            // OnAmountInput writes back only a positive value or null, so text that does not parse
+            // empties the field on the next render.
+            builder.AddAttribute(68, "value", AmountChf?.ToString(CultureInfo.InvariantCulture));
             builder.AddAttribute(69, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, OnAmountInput));
             builder.AddAttribute(70, ScopeAttribute);
             builder.CloseElement();
@@ -344,7 +345,7 @@ public class PaymentMethod : ComponentBase
             builder.AddAttribute(105, "step", "0.01");
             builder.AddAttribute(106, "data-i18n-placeholder", "pm.amount.sub.placeholder");
             builder.AddAttribute(107, "placeholder", "e.g. 1000.00");
-            builder.AddAttribute(108, "value", AmountChf);
+            builder.AddAttribute(108, "value", AmountChf?.ToString(CultureInfo.InvariantCulture));
             builder.AddAttribute(109, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, OnAmountInput));
             builder.AddAttribute(110, ScopeAttribute);
             builder.CloseElement();

@@ -163,7 +163,7 @@ public class PaymentSuccess : ComponentBase
             // change all of them together.
             builder.AddMarkupContent(68, "<a href=\"mailto:info@northgate-software.example\" b-dli48i6gwe>info@northgate-software.example</a>\n                    ");
             builder.AddMarkupContent(69, "<span data-i18n=\"ps.error.part2\" b-dli48i6gwe>\n                        with your\n                        session reference:\n                    </span> ");
-            // This is empty when the page was opened with only an invoice parameter.
+            // This is empty when the page was opened with only an invoice parameter, or with none.
             builder.AddContent(70, _sessionId);
             builder.CloseElement();
         }
@@ -181,10 +181,12 @@ public class PaymentSuccess : ComponentBase
         // ParseQueryString URL-decodes the values and returns null for a missing key.
         var invoiceNumber = query["invoice"];
 
-        // With neither identifier there is nothing to ask the server about, so polling is skipped.
+        // With neither identifier there is nothing to ask the server about, so polling is skipped
+        // and the error shows at once.
         if (string.IsNullOrEmpty(_sessionId) && string.IsNullOrEmpty(invoiceNumber))
         {
             _loading = false;
+            _pollAttempts = MaxPollAttempts;
             return;
         }
 

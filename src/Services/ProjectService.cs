@@ -37,19 +37,19 @@ namespace MauiApp5.Web.Services
         public async Task CreateAsync(ProjectDto dto)
         {
             await SetAuthorizationHeaderAsync();
-            await _http.PostAsJsonAsync("api/admin/projects", dto);
+            (await _http.PostAsJsonAsync("api/admin/projects", dto)).EnsureSuccessStatusCode();
         }
 
         public async Task UpdateAsync(int id, ProjectDto dto)
         {
             await SetAuthorizationHeaderAsync();
-            await _http.PutAsJsonAsync($"api/admin/projects/{id}", dto);
+            (await _http.PutAsJsonAsync($"api/admin/projects/{id}", dto)).EnsureSuccessStatusCode();
         }
 
         public async Task DeleteAsync(int id)
         {
             await SetAuthorizationHeaderAsync();
-            await _http.DeleteAsync($"api/admin/projects/{id}");
+            (await _http.DeleteAsync($"api/admin/projects/{id}")).EnsureSuccessStatusCode();
         }
     }
 }

@@ -42,21 +42,20 @@ namespace MauiApp5.Shared.Services
         public async Task Create(ServiceDto dto)
         {
             await SetAuthorizationHeaderAsync();
-            // The response status is not checked, so a rejected create, update or delete returns
-            // without an error.
-            await _http.PostAsJsonAsync("api/services", dto);
+            // A rejected create, update or delete throws, so the caller never takes it as saved.
+            (await _http.PostAsJsonAsync("api/services", dto)).EnsureSuccessStatusCode();
         }
 
         public async Task Update(int id, ServiceDto dto)
         {
             await SetAuthorizationHeaderAsync();
-            await _http.PutAsJsonAsync($"api/services/{id}", dto);
+            (await _http.PutAsJsonAsync($"api/services/{id}", dto)).EnsureSuccessStatusCode();
         }
 
         public async Task Delete(int id)
         {
             await SetAuthorizationHeaderAsync();
-            await _http.DeleteAsync($"api/services/{id}");
+            (await _http.DeleteAsync($"api/services/{id}")).EnsureSuccessStatusCode();
         }
 
         // ----------------- Public endpoints -----------------

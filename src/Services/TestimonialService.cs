@@ -45,28 +45,27 @@ namespace MauiApp5.Shared.Services
         public async Task CreateAsync(TestimonialDto dto)
         {
             await SetAuthorizationHeaderAsync();
-            // The status codes of the write calls below are ignored, so failures go unnoticed by
-            // the caller.
-            await _http.PostAsJsonAsync("api/admin/testimonials", dto);
+            // A failed status of the write calls below throws, so the caller never takes it as done.
+            (await _http.PostAsJsonAsync("api/admin/testimonials", dto)).EnsureSuccessStatusCode();
         }
 
         public async Task UpdateAsync(int id, TestimonialDto dto)
         {
             await SetAuthorizationHeaderAsync();
-            await _http.PutAsJsonAsync($"api/admin/testimonials/{id}", dto);
+            (await _http.PutAsJsonAsync($"api/admin/testimonials/{id}", dto)).EnsureSuccessStatusCode();
         }
 
         public async Task ToggleActiveAsync(int id)
         {
             await SetAuthorizationHeaderAsync();
             // POST/PUT без тіла
-            await _http.PutAsync($"api/admin/testimonials/{id}/toggle-active", null);
+            (await _http.PutAsync($"api/admin/testimonials/{id}/toggle-active", null)).EnsureSuccessStatusCode();
         }
 
         public async Task DeleteAsync(int id)
         {
             await SetAuthorizationHeaderAsync();
-            await _http.DeleteAsync($"api/admin/testimonials/{id}");
+            (await _http.DeleteAsync($"api/admin/testimonials/{id}")).EnsureSuccessStatusCode();
         }
     }
 }

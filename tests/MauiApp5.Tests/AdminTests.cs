@@ -138,6 +138,7 @@ public class AdminTests : PageTest
     public void Projects_create_and_update_post_the_form()
     {
         var cut = RenderProjects();
+        Api.Answer("POST api/admin/projects", null);
 
         cut.Find(".btn-new-project").Click();
         cut.Find("input[placeholder='Enter project title']").Change("Shop");
@@ -147,14 +148,19 @@ public class AdminTests : PageTest
         cut.FindAll(".btn-edit")[1].Click();
         Assert.Equal("Edit Project", cut.Find(".form-header h5").TextContent);
         cut.Find("textarea").Change("Open banking gateway");
+        // A rejected update throws and keeps the form open with the input.
+        Assert.Throws<HttpRequestException>(() => cut.Find(".btn-save").Click());
+        Assert.Equal(4, Api.Requests.Count);
+        Assert.Equal("Open banking gateway", cut.Find("textarea").GetAttribute("value"));
+        Api.Answer("PUT api/admin/projects/2", null);
         cut.Find(".btn-save").Click();
-        cut.WaitForAssertion(() => Assert.Equal(5, Api.Requests.Count));
+        cut.WaitForAssertion(() => Assert.Equal(6, Api.Requests.Count));
 
         var create = Api.Requests[1];
         Assert.Equal("POST api/admin/projects", create.Call);
         Assert.Contains("\"title\":\"Shop\"", create.Body);
         Assert.Equal("Bearer jwt-1", create.Authorization);
-        var update = Api.Requests[3];
+        var update = Api.Requests[4];
         Assert.Equal("PUT api/admin/projects/2", update.Call);
         Assert.Contains("\"title\":\"Bank\",\"description\":\"Open banking gateway\"", update.Body);
         Assert.Equal("Public API Gateway", cut.FindAll(".project-desc")[1].TextContent);
@@ -165,6 +171,7 @@ public class AdminTests : PageTest
     {
         var cut = RenderProjects();
         var confirm = JSInterop.Setup<bool>("confirm", "Are you sure you want to delete this project?");
+        Api.Answer("DELETE api/admin/projects/1", null);
 
         confirm.SetResult(false);
         cut.FindAll(".btn-delete")[0].Click();
@@ -180,6 +187,8 @@ public class AdminTests : PageTest
     {
         StoreToken("jwt-1");
         Api.Answer("GET api/services/admin", new[] { new { id = 4, name = "Hosting", description = "Swiss servers", imageUrl = "", isActive = true } });
+        Api.Answer("POST api/services", null);
+        Api.Answer("DELETE api/services/4", null);
         var cut = Render<Services>();
         Assert.Equal("Hosting", cut.Find(".service-card h3").TextContent);
         Assert.Equal("Active", cut.Find(".status-badge").TextContent);
@@ -193,9 +202,11 @@ public class AdminTests : PageTest
         cut.Find(".btn-edit").Click();
         cut.Find("input.form-input").Change("Managed Hosting");
         Assert.Equal("Hosting", cut.Find(".service-card h3").TextContent);
-        cut.Find("form").Submit();
-        cut.WaitForAssertion(() => Assert.Contains("PUT api/services/4", Api.Calls));
+        // The server rejects the update: it throws and the form stays open with the input.
+        Assert.Throws<HttpRequestException>(() => cut.Find("form").Submit());
         Assert.Contains("\"name\":\"Managed Hosting\"", Api.Requests.Single(r => r.Call == "PUT api/services/4").Body);
+        Assert.Equal("Managed Hosting", cut.Find("input.form-input").GetAttribute("value"));
+        cut.Find(".btn-cancel").Click();
 
         JSInterop.Setup<bool>("confirm", "Are you sure you want to delete this service?").SetResult(true);
         cut.Find(".btn-delete").Click();

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Net;
 using AngleSharp.Dom;
 using MauiApp5.Shared.Pages;
@@ -114,6 +115,22 @@ public class CheckoutTests : PageTest
         Assert.Contains("\"amountChf\":2500", body);
         Assert.Contains("\"method\":\"CardStripe\"", body);
         Assert.Contains("\"subscriptionMonths\":null", body);
+    }
+
+    [Fact]
+    public void PaymentMethod_amount_with_a_dot_keeps_its_value_in_a_german_culture()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            var cut = RenderPaymentMethod("new");
+            cut.Find("#amount").Input("12.50");
+            Assert.Equal("12.50", cut.Find("#amount").GetAttribute("value"));
+            cut.Find(".actions .btn-c").Click();
+            cut.WaitForAssertion(() => Assert.Contains("\"amountChf\":12.50", Assert.Single(Api.Requests).Body));
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]

@@ -37,6 +37,9 @@ public class ServiceTests : PageTest
         var testimonials = Services.GetRequiredService<TestimonialService>();
 
         var list = await testimonials.GetAllAsync();
+        await Assert.ThrowsAsync<HttpRequestException>(() => testimonials.CreateAsync(new TestimonialDto()));
+        foreach (var call in new[] { "POST api/admin/testimonials", "PUT api/admin/testimonials/3", "PUT api/admin/testimonials/3/toggle-active", "DELETE api/admin/testimonials/3" })
+            Api.Answer(call, null);
         await testimonials.CreateAsync(new TestimonialDto { Name = "Urs", Content = "Fast" });
         await testimonials.UpdateAsync(3, list[0]);
         await testimonials.ToggleActiveAsync(3);
@@ -48,11 +51,11 @@ public class ServiceTests : PageTest
         Assert.Equal("Hosting", Assert.Single(services).Name);
         Assert.Equal(new[]
         {
-            "GET api/admin/testimonials", "POST api/admin/testimonials", "PUT api/admin/testimonials/3",
+            "GET api/admin/testimonials", "POST api/admin/testimonials", "POST api/admin/testimonials", "PUT api/admin/testimonials/3",
             "PUT api/admin/testimonials/3/toggle-active", "DELETE api/admin/testimonials/3", "GET api/services"
         }, Api.Calls);
-        Assert.All(Api.Requests.Take(5), r => Assert.Equal("Bearer jwt-1", r.Authorization));
-        Assert.Contains("\"name\":\"Urs\",\"content\":\"Fast\"", Api.Requests[1].Body);
+        Assert.All(Api.Requests.Take(6), r => Assert.Equal("Bearer jwt-1", r.Authorization));
+        Assert.Contains("\"name\":\"Urs\",\"content\":\"Fast\"", Api.Requests[2].Body);
     }
 
     private static BillingInformationDto SwissRecord() => new()

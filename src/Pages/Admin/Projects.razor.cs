@@ -23,7 +23,7 @@ namespace MauiApp5.Shared.Pages.Admin
         [Inject] private ProjectService ProjectService { get; set; } = default!;
 
         private List<ProjectDto> allProjects = new();
-        private List<ProjectDto> projects = new();
+        private List<ProjectDto> projects = null!;
         private ProjectDto projectForm = new();
         private int? editingProjectId;
         private bool showForm;

@@ -167,7 +167,8 @@
         'footer.cookies': 'Cookie-Richtlinie',
 
         // Legal pages
-        'legal.lastUpdated': 'Stand: 2026',
+        'legal.privacy.lastUpdated': 'Stand: August 2026',
+        'legal.terms.lastUpdated': 'Stand: Juli 2026',
         'legal.privacy.title': 'Datenschutzerklärung',
         'legal.privacy.s1.title': '1. Wer wir sind',
         'legal.privacy.s1.p': 'Northgate Software («wir», «uns», «unser») erbringt Dienstleistungen in der Web-, Mobile- und Desktop-Softwareentwicklung. Diese Datenschutzerklärung erläutert, wie wir Ihre Personendaten erheben, verwenden und schützen, wenn Sie unsere Zahlungs- und Kontaktdienste nutzen.',
