@@ -1,5 +1,6 @@
 using MauiApp5.Shared.Layout;
 using MauiApp5.Shared.Services;
+using MauiApp5.Web.Services;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
@@ -21,10 +22,10 @@ public class Login : ComponentBase
     private bool rememberMe = false;
 
     [Inject]
-    private MauiApp5.Web.Services.JwtState JwtState { get; set; } = default!;
+    private JwtState JwtState { get; set; } = default!;
 
     [Inject]
-    private MauiApp5.Shared.Services.AuthService AuthService { get; set; } = default!;
+    private AuthService AuthService { get; set; } = default!;
 
     [Inject]
     private NavigationManager NavigationManager { get; set; } = default!;
@@ -82,14 +83,14 @@ public class Login : ComponentBase
         builder.OpenElement(25, "input");
         builder.AddAttribute(26, "type", "email");
         builder.AddAttribute(27, "placeholder", "admin@northwindcare.example");
-        builder.AddAttribute<KeyboardEventArgs>(28, "onkeydown", EventCallback.Factory.Create<KeyboardEventArgs>(this, HandleKeyDown));
+        builder.AddAttribute(28, "onkeydown", EventCallback.Factory.Create<KeyboardEventArgs>(this, HandleKeyDown));
         // While loading, the button also carries disabled, which blocks a second click during the
         // request.
         builder.AddAttribute(29, "disabled", isLoading);
         builder.AddAttribute(30, "value", BindConverter.FormatValue(email));
         // The binder writes the typed text into email on every keystroke, so Enter pressed in the
         // field submits the current value without a blur.
-        builder.AddAttribute<ChangeEventArgs>(31, "oninput", EventCallback.Factory.CreateBinder(this, value => email = value, email));
+        builder.AddAttribute(31, "oninput", EventCallback.Factory.CreateBinder(this, value => email = value, email));
         builder.SetUpdatesAttributeName("value");
         builder.AddAttribute(32, Scope);
         builder.CloseElement();
@@ -109,10 +110,10 @@ public class Login : ComponentBase
         builder.OpenElement(42, "input");
         builder.AddAttribute(43, "type", showPassword ? "text" : "password");
         builder.AddAttribute(44, "placeholder", "Enter your password");
-        builder.AddAttribute<KeyboardEventArgs>(45, "onkeydown", EventCallback.Factory.Create<KeyboardEventArgs>(this, HandleKeyDown));
+        builder.AddAttribute(45, "onkeydown", EventCallback.Factory.Create<KeyboardEventArgs>(this, HandleKeyDown));
         builder.AddAttribute(46, "disabled", isLoading);
         builder.AddAttribute(47, "value", BindConverter.FormatValue(password));
-        builder.AddAttribute<ChangeEventArgs>(48, "oninput", EventCallback.Factory.CreateBinder(this, value => password = value, password));
+        builder.AddAttribute(48, "oninput", EventCallback.Factory.CreateBinder(this, value => password = value, password));
         builder.SetUpdatesAttributeName("value");
         builder.AddAttribute(49, Scope);
         builder.CloseElement();
@@ -120,7 +121,7 @@ public class Login : ComponentBase
         builder.OpenElement(51, "button");
         builder.AddAttribute(52, "type", "button");
         builder.AddAttribute(53, "class", "toggle-password");
-        builder.AddAttribute<MouseEventArgs>(54, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, TogglePassword));
+        builder.AddAttribute(54, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, TogglePassword));
         // tabindex -1 keeps the eye button out of the Tab order, so Tab moves from password
         // straight on.
         builder.AddAttribute(55, "tabindex", "-1");
@@ -145,7 +146,7 @@ public class Login : ComponentBase
         builder.AddAttribute(68, "type", "checkbox");
         builder.AddAttribute(69, "checked", BindConverter.FormatValue(rememberMe));
         // The checkbox value is bound but rememberMe is not read anywhere in login.
-        builder.AddAttribute<ChangeEventArgs>(70, "onchange", EventCallback.Factory.CreateBinder(this, value => rememberMe = value, rememberMe));
+        builder.AddAttribute(70, "onchange", EventCallback.Factory.CreateBinder(this, value => rememberMe = value, rememberMe));
         builder.SetUpdatesAttributeName("checked");
         builder.AddAttribute(71, Scope);
         builder.CloseElement();
@@ -160,7 +161,7 @@ public class Login : ComponentBase
         // Submit button
         builder.OpenElement(77, "button");
         builder.AddAttribute(78, "class", "btn-login");
-        builder.AddAttribute<MouseEventArgs>(79, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, login));
+        builder.AddAttribute(79, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, login));
         builder.AddAttribute(80, "disabled", isLoading);
         builder.AddAttribute(81, Scope);
         if (isLoading)
